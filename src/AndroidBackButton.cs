@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class AndroidBackButton : MonoBehaviour
+{
+	public GameManager.Escenas _indiceDeEscenaAIr;
+
+
+	void Update ()
+	{
+		#if UNITY_ANDROID
+		if(Input.GetKeyDown (KeyCode.Escape)){
+			switch (_indiceDeEscenaAIr) {
+			case GameManager.Escenas.eNinguna:
+				Application.Quit();
+				break;
+			case GameManager.Escenas.eJuego:
+				if(GameManager.getPTR().isInPause()){
+					Time.timeScale=1;
+					Application.LoadLevel((int)GameManager.Escenas.eSeleccionMundo);
+				}
+				Time.timeScale=0;
+				GameManager.getPTR().menuPause();
+				break;
+			default:
+				Application.LoadLevel((int)_indiceDeEscenaAIr);
+				break;
+			}
+		}
+		#endif
+	}
+}
