@@ -16,7 +16,9 @@ public class AndroidBackButton : MonoBehaviour
 			case GameManager.Escenas.eJuego:
 				if(GameManager.getPTR().isInPause()){
 					Time.timeScale=1;
+					Destroy(GameObject.FindWithTag("level"));
 					Application.LoadLevel((int)GameManager.Escenas.eSeleccionMundo);
+					break;
 				}
 				Time.timeScale=0;
 				GameManager.getPTR().menuPause();

@@ -79,8 +79,7 @@ public class GameManager : MonoBehaviour
 		if (world == _world) {
 			return _level;
 		} else if (world < _world) {
-			// Hardcoded 3 levels for every earlier world, regardless of _numLevelPerWorlds.
-			return 3;
+			return _numLevelPerWorlds;
 		} else {
 			return 0;
 		}

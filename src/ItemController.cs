@@ -20,6 +20,7 @@ public class ItemController : MonoBehaviour
 	public int _pointsPerCautch = 50;
 	public float _starTimeEffect = 15f;
 	public AudioClip _itemAudio;
+	bool _cogido;
 	// Use this for initialization
 	void Start ()
 	{
@@ -49,6 +50,9 @@ public class ItemController : MonoBehaviour
 
 	void cogido ()
 	{
+		if (_cogido)
+			return;
+		_cogido = true;
 		// Every pickup adds points before its own effect is applied.
 		GameManager.getPTR ().addCurrentHighScore (_pointsPerCautch);
 		// Sound plays on this object, so destruction is delayed 0.1 s instead of happening at
