@@ -1,6 +1,7 @@
 // The host's commands: each turns typed input into what a player does (touches, keys, the mouse)
 // and runs frames; show prints what a player would read.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -31,7 +32,7 @@ public static class Commands
 			var joystick = Find ("Joystick")?.GetComponent<EasyJoystick> ();
 			if (joystick == null)
 				break;
-			joystick.JoystickTouch = new Vector2 (float.Parse (words[1]), 0);
+			joystick.JoystickTouch = new Vector2 (Number (words[1]), 0);
 			Frames (last);
 			joystick.JoystickTouch = new Vector2 (0, 0);
 			break;
@@ -52,7 +53,7 @@ public static class Commands
 			break;
 		case "mouse":
 			int mouseButton = int.Parse (words[1]);
-			Input.mousePosition = new Vector3 (float.Parse (words[2]), float.Parse (words[3]), 0);
+			Input.mousePosition = new Vector3 (Number (words[2]), Number (words[3]), 0);
 			Input.buttons[mouseButton] = Input.buttonsDown[mouseButton] = true;
 			Frames (1);
 			Input.buttons[mouseButton] = false;
@@ -62,7 +63,7 @@ public static class Commands
 		case "scroll":
 			var held = words.Length > 2 ? Enum.Parse<KeyCode> (words[2], true) : KeyCode.None;
 			Input.keys.Add (held);
-			Input.scrollWheel = float.Parse (words[1]);
+			Input.scrollWheel = Number (words[1]);
 			Frames (1);
 			Input.keys.Remove (held);
 			break;
@@ -77,6 +78,11 @@ public static class Commands
 			Console.WriteLine ("unknown command: " + words[0]);
 			break;
 		}
+	}
+
+	static float Number (string word)
+	{
+		return float.Parse (word, CultureInfo.InvariantCulture);
 	}
 
 	static void Frames (int count)
