@@ -117,7 +117,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		/// <summary>The nearest box of an enabled collider in the mask, leaving out boxes that hold the origin.</summary>
+		/// <summary>The nearest box ahead of an enabled collider in the mask, leaving out boxes that hold the origin.</summary>
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -1)
 		{
 			hitInfo = new RaycastHit ();
@@ -138,7 +138,7 @@ namespace UnityEngine
 						far = Math.Min (far, Math.Max (t1, t2));
 					}
 				}
-				if (!inside && near <= far && near <= maxDistance && (hitInfo.collider is null || near < hitInfo.distance))
+				if (!inside && near <= far && far > 0 && near <= maxDistance && (hitInfo.collider is null || near < hitInfo.distance))
 					hitInfo = new RaycastHit { distance = near, collider = collider };
 			}
 			return !(hitInfo.collider is null);
