@@ -82,13 +82,13 @@ public static class Scenes
 		var levelManager = manager.AddComponent<LevelManager> ();
 		var hud = Make ("HUD", manager.transform, 0, 0);
 		foreach (var (name, kind) in new[] { ("Pausa", ElementoHUD.ElementosHUD.ePause), ("Saltar", ElementoHUD.ElementosHUD.eJump),
-			("Disparar", ElementoHUD.ElementosHUD.eShoot), ("Izquierda", ElementoHUD.ElementosHUD.eLeft), ("Derecha", ElementoHUD.ElementosHUD.eRight),
-			("Puntos", ElementoHUD.ElementosHUD.eHighScore), ("Salud", ElementoHUD.ElementosHUD.eHealth),
+			("Disparar", ElementoHUD.ElementosHUD.eShoot), ("Izquierda", ElementoHUD.ElementosHUD.eLeft), ("Derecha", ElementoHUD.ElementosHUD.eRight) })
+			Make (name, hud.transform, 0, 0).AddComponent<ElementoHUD> ()._yoSoy = kind;
+		foreach (var (name, kind) in new[] { ("Puntos", ElementoHUD.ElementosHUD.eHighScore), ("Salud", ElementoHUD.ElementosHUD.eHealth),
 			("Monedas", ElementoHUD.ElementosHUD.eCoin), ("Mundo", ElementoHUD.ElementosHUD.eWorld) }) {
-			var element = Make (name, hud.transform, 0, 0);
-			if (kind >= ElementoHUD.ElementosHUD.eHighScore && kind != ElementoHUD.ElementosHUD.eRight && kind != ElementoHUD.ElementosHUD.eLeft)
-				element.AddComponent<UILabel> ();
-			element.AddComponent<ElementoHUD> ()._yoSoy = kind;
+			var label = Make (name, hud.transform, 0, 0);
+			label.AddComponent<UILabel> ();
+			label.AddComponent<ElementoHUD> ()._yoSoy = kind;
 		}
 		var joystick = Make ("Joystick", hud.transform, 0, 0);
 		joystick.AddComponent<EasyJoystick> ();

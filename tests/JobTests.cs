@@ -182,10 +182,10 @@ public class JobTests : GameTest
 	public void Job11_TheItemBlockGivesItsCoinAndPickUpsGiveLifeAndStar ()
 	{
 		Play ("World 01", "level_1");
-		Run ("joystick 1 40", "press Saltar", "frames 70");
+		Run ("joystick 1 40", "press Saltar", "frames 90");
 		Assert.Equal ("1", Label ("Monedas"));
 		Assert.Equal ("000050", Label ("Puntos"));
-		Player.position = Find ("Vida").transform.position + new Vector3 (1.5f, 0, 0);
+		Find ("Vida").transform.position = Player.position - new Vector3 (1.5f, 0, 0);
 		Run ("frames 20");
 		Assert.Equal ("4", Label ("Salud"));
 

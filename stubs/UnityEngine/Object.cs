@@ -204,12 +204,12 @@ namespace UnityEngine
 	/// <summary>A blank placeholder: a name and a size, no pixels.</summary>
 	public class Texture : Object
 	{
-		public int width, height;
+		public int height;
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D (int width, int height) { this.width = width; this.height = height; }
+		public Texture2D (int width, int height) { this.height = height; }
 	}
 
 	public class TextAsset : Object
