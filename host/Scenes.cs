@@ -227,7 +227,6 @@ public static class Scenes
 		prefab.transform.localScale = new Vector3 (size, size, 1);
 		prefab.AddComponent<Renderer> ().material = Material (name, 128);
 		prefab.AddComponent<Collider> ();
-		prefab.AddComponent<AudioSource> ();
 		return prefab;
 	}
 
@@ -253,6 +252,7 @@ public static class Scenes
 	static GameObject Player ()
 	{
 		var player = Sprite ("Player", "Default", "Player");
+		player.AddComponent<AudioSource> ();
 		player.AddComponent<InputManager> ();
 		player.AddComponent<PlayerState> ();
 		player.AddComponent<MovementController> ();

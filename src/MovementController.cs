@@ -24,6 +24,8 @@ public class MovementController : MonoBehaviour
 	void Update ()
 	{
 		Vector3 momentum = _input.updateMovement ();
+		// Ground closer than 0.5 units means standing, as InputManagerAI.gravedad.
+		bool standing = distance (Vector3.down) <= 0.5f;
 		// A wall closer than 0.5 units stops the walk, as InputManagerAI.pared.
 		if (momentum.x != 0 && distance (momentum.x < 0 ? Vector3.left : Vector3.right) < 0.5f) {
 			momentum.x = 0;
@@ -32,13 +34,12 @@ public class MovementController : MonoBehaviour
 			// The rise lasts _jumpTime, or ends on a platform above.
 			_jumpTimeStamp -= Time.deltaTime;
 			_jumping = _jumpTimeStamp > 0 && distance (Vector3.up) >= 0.5f;
-		} else if (momentum.y > 0 && distance (Vector3.down) <= 0.5f) {
+		} else if (momentum.y > 0 && standing) {
 			_jumping = true;
 			_jumpTimeStamp = _jumpTime;
 		}
-		// Ground closer than 0.5 units means standing; otherwise the player falls at -1.9, as
-		// InputManagerAI.gravedad.
-		momentum.y = _jumping ? 1 : (distance (Vector3.down) > 0.5f ? -1.9f : 0);
+		// Without ground the player falls at -1.9, as the enemies do.
+		momentum.y = _jumping ? 1 : (standing ? 0 : -1.9f);
 		_state.Momentum = momentum;
 		_transform.Translate (momentum * _speed * Time.deltaTime);
 	}
