@@ -134,7 +134,20 @@ public static class Commands
 	static string Describe (GameObject target)
 	{
 		string text = target.GetComponent<UILabel> ()?.text ?? target.GetComponent<TextMesh> ()?.text;
-		return target.name + " " + target.transform.position + (text == null ? string.Empty : " \"" + text + "\"")
+		return target.name + " " + target.transform.position + Drawn (target) + (text == null ? string.Empty : " \"" + text + "\"")
 			+ (target.activeSelf ? string.Empty : " (inactive)");
+	}
+
+	/// <summary>What is drawn: the renderer's texture, mirrored or hidden, or the camera's orthographic size.</summary>
+	static string Drawn (GameObject target)
+	{
+		var camera = target.GetComponent<Camera> ();
+		if (camera != null)
+			return " size " + camera.orthographicSize.ToString (CultureInfo.InvariantCulture);
+		var renderer = target.GetComponent<Renderer> ();
+		if (renderer == null || renderer.material == null)
+			return string.Empty;
+		return " [" + renderer.material.mainTexture?.name + (target.transform.localScale.x < 0 ? ", mirrored" : string.Empty)
+			+ (renderer.enabled ? string.Empty : ", hidden") + "]";
 	}
 }

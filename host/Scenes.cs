@@ -36,6 +36,7 @@ public static class Scenes
 		case GameManager.Escenas.eCargando:
 			NewGameManager ();
 			Menu ("Logo", BotonMenu.Botones.eLogo, 0);
+			Make ("AdMob", null, 0, 0).AddComponent<DontDestroyOnLoad> ();
 			break;
 		case GameManager.Escenas.eMenuPrincipal:
 			Menu ("Jugar", BotonMenu.Botones.eIrAEscena, 1)._indiceDeEscenaAIr = GameManager.Escenas.eSeleccionMundo;

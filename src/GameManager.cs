@@ -204,7 +204,7 @@ public class GameManager : MonoBehaviour
 			_level =1;
 			_world++;
 		}
-		if (_world == _numWorlds) {
+		if (_world > _numWorlds) {
 			_world =1;
 		}
 

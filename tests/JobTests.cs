@@ -319,11 +319,10 @@ public class JobTests : GameTest
 	[Fact]
 	public void Job17_DontDestroyOnLoadKeepsItsObjectThroughASceneLoad ()
 	{
-		StartGame ();
-		new GameObject ("Kept").AddComponent<DontDestroyOnLoad> ();
-		new GameObject ("Dropped");
-		Run ("press Opciones");
-		Assert.NotNull (Find ("Kept"));
-		Assert.Null (Find ("Dropped"));
+		Scenes.Start (Scenes.Game);
+		var adMob = Find ("AdMob");
+		Run ("frames 32", "press Jugar");
+		Assert.Equal (3, Application.loadedLevel);
+		Assert.Same (adMob, Engine.Roots ().Single (root => root.name == "AdMob"));
 	}
 }

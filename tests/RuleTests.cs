@@ -27,16 +27,24 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void StartUpProgressIsOnePastTheLastScoredLevelAndWrapsToTheNextWorld ()
+	public void StartUpProgressIsOnePastTheLastScoredLevelAndWrapsPastTheLastWorld ()
 	{
 		PlayerPrefs.SetInt ("level1-1", 70);
-		var manager = NewGameManager (3, 2);
+		var manager = NewGameManager (2, 2);
 		Assert.Equal ((1, 2), (manager.getWorld (), manager.getLevel ()));
 
 		PlayerPrefs.SetInt ("level1-2", 70);
-		manager = NewGameManager (3, 2);
+		manager = NewGameManager (2, 2);
 		Assert.Equal ((2, 1), (manager.getWorld (), manager.getLevel ()));
-		Assert.Equal ((2, 1, 0), (manager.getLevelsCompleteAtWorld (1), manager.getLevelsCompleteAtWorld (2), manager.getLevelsCompleteAtWorld (3)));
+		Assert.Equal ((2, 1), (manager.getLevelsCompleteAtWorld (1), manager.getLevelsCompleteAtWorld (2)));
+
+		PlayerPrefs.SetInt ("level2-1", 70);
+		manager = NewGameManager (2, 2);
+		Assert.Equal ((2, 2), (manager.getWorld (), manager.getLevel ()));
+
+		PlayerPrefs.SetInt ("level2-2", 70);
+		manager = NewGameManager (2, 2);
+		Assert.Equal ((1, 1), (manager.getWorld (), manager.getLevel ()));
 	}
 
 	[Fact]
