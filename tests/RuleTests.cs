@@ -5,15 +5,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths that the jobs rest on.</summary>
 public class RuleTests : GameTest
 {
-	static GameManager NewGameManager (int worlds, int levelsPerWorld)
-	{
-		var manager = new GameObject ("GameManager").AddComponent<GameManager> ();
-		manager._numWorlds = worlds;
-		manager._numLevelPerWorlds = levelsPerWorld;
-		Engine.Frame ();
-		return manager;
-	}
-
 	static Transform[] Shots (string tag)
 	{
 		return Engine.Children (Find ("Bullets").transform).Where (b => b.gameObject.activeSelf && b.tag == tag).ToArray ();
@@ -30,20 +21,24 @@ public class RuleTests : GameTest
 	public void StartUpProgressIsOnePastTheLastScoredLevelAndWrapsPastTheLastWorld ()
 	{
 		PlayerPrefs.SetInt ("level1-1", 70);
-		var manager = NewGameManager (2, 2);
+		StartGame ();
+		var manager = GameManager.getPTR ();
 		Assert.Equal ((1, 2), (manager.getWorld (), manager.getLevel ()));
 
 		PlayerPrefs.SetInt ("level1-2", 70);
-		manager = NewGameManager (2, 2);
+		StartGame ();
+		manager = GameManager.getPTR ();
 		Assert.Equal ((2, 1), (manager.getWorld (), manager.getLevel ()));
 		Assert.Equal ((2, 1), (manager.getLevelsCompleteAtWorld (1), manager.getLevelsCompleteAtWorld (2)));
 
 		PlayerPrefs.SetInt ("level2-1", 70);
-		manager = NewGameManager (2, 2);
+		StartGame ();
+		manager = GameManager.getPTR ();
 		Assert.Equal ((2, 2), (manager.getWorld (), manager.getLevel ()));
 
 		PlayerPrefs.SetInt ("level2-2", 70);
-		manager = NewGameManager (2, 2);
+		StartGame ();
+		manager = GameManager.getPTR ();
 		Assert.Equal ((1, 1), (manager.getWorld (), manager.getLevel ()));
 	}
 
