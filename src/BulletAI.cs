@@ -38,6 +38,7 @@ public class BulletAI : MonoBehaviour
 			transform.localScale = new Vector3 (-1, 1, 1);
 		} else {
 			_direction = Vector3.right;
+			transform.localScale = Vector3.one;
 		}
 	}
 

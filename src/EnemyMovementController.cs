@@ -36,7 +36,11 @@ public class EnemyMovementController : MonoBehaviour
 		if (_playerTransform == null) {
 			// FindWithTag is retried each frame until a player exists, so enemies placed before
 			// the player spawns still find it.
-			_playerTransform = GameObject.FindWithTag ("Player").transform;
+			GameObject player = GameObject.FindWithTag ("Player");
+			if (player == null) {
+				return;
+			}
+			_playerTransform = player.transform;
 		}
 		if (!_activate) {
 			if (Mathf.Abs (_playerTransform.position.x - _transform.position.x) < _perceptionDistance) {

@@ -111,11 +111,11 @@ public class GameManager : MonoBehaviour
 			_currentLevel = 1;
 			_currentWorld++;
 		}
-		if (_currentWorld == _numWorlds) {
+		if (_currentWorld > _numWorlds) {
 			_currentWorld = 1;
 		}
 		
-		return "level" + _world + "-" + _level;
+		return "level" + _currentWorld + "-" + _currentLevel;
 	}
 
 	public int getCurrentHighScore ()

@@ -134,7 +134,7 @@ public class Health: MonoBehaviour, AnimationController.IObserver
             }
             else if (gameObject.tag == "Enemy")
             {
-                if (other.tag == "PlayerShot")
+                if (other.tag == "PlayerShot" && !_dead)
                 {
                     hit(1);
 

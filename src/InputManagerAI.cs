@@ -35,7 +35,7 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 
 	public Vector3 updateMovement ()
 	{
-		if (_playerTransform == null) {
+		if (_playerTransform == null && GameObject.FindWithTag ("Player") != null) {
 			_playerTransform = GameObject.FindWithTag ("Player").transform;
 		}
 		switch (_me) {
@@ -84,9 +84,10 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 		// Flyers replace the vertical part of the ground walk, so gravity does not pull them down.
 		movimiento.y = Mathf.Sin (_voladorSin);
 		_voladorSin += _anguloSin * Time.deltaTime;
-		// Keeps the phase within about -90..90 so the float does not grow without bound.
+		// Keeps the phase within about -90..90 so the float does not grow without bound; it drops
+		// by whole turns, so the sine goes on without a jump.
 		if (_voladorSin > 90) {
-			_voladorSin -= 180;
+			_voladorSin %= 2 * Mathf.PI;
 		}
 		return movimiento;
 	}
@@ -99,7 +100,7 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 		movimiento.y += Mathf.Sin (_voladorSin);
 		_voladorSin += _anguloSin * Time.deltaTime;
 		if (_voladorSin > 90) {
-			_voladorSin -= 180;
+			_voladorSin %= 2 * Mathf.PI;
 		}
 
 		return movimiento;

@@ -287,7 +287,7 @@ public class LevelEditorManager : MonoBehaviour
 		string[] lines;
 		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
-		lines = dataText.Split ("\n"[0]);
+		lines = (dataText + "\n").Split ("\n"[0]);
 
 		int it = 0;
 		string currentLine;
@@ -301,7 +301,7 @@ public class LevelEditorManager : MonoBehaviour
 		GameObject textsCategories = new GameObject("textsCategories");
 
 		// Each branch reads the next line before the loop test, so the last line of the split is
-		// never processed and a file that ends with a newline loses nothing.
+		// never processed; the newline added to the text makes that line an empty one.
 		currentLine = lines[it++];
 
 		while (it < lines.Length)
@@ -446,14 +446,14 @@ public class LevelEditorManager : MonoBehaviour
 
 		TextAsset data = Resources.Load ("Levels/" + levelName) as TextAsset;
 		dataText = data.text;
-		lines = dataText.Split ("\n"[0]);
+		lines = (dataText + "\n").Split ("\n"[0]);
 
 		int it = 0;
 		tmpGrid = new List<List<int>>();
 		string currentLine = lines[it++];
 
 		// The loop also ends on the "//" line that saveLevel writes after the grid.
-		while (it < lines.Length && currentLine.Substring (0, 2) != "//" )
+		while (it < lines.Length && !currentLine.StartsWith ("//") )
 		{
 			if (currentLine == string.Empty || currentLine == " ")
 			{
@@ -545,7 +545,7 @@ public class LevelEditorManager : MonoBehaviour
 		string[] lines;
 		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
-		lines = dataText.Split ("\n"[0]);
+		lines = (dataText + "\n").Split ("\n"[0]);
 
 		int it = 0;
 		string currentLine = lines[it++];

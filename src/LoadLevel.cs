@@ -64,7 +64,9 @@ public class LoadLevel : MonoBehaviour
 		string[] lines;
 		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
-		lines = dataText.Split ("\n"[0]);
+		// The loops here read one line ahead and never process the last line of the split, so the
+		// text gets a final newline to make that line an empty one.
+		lines = (dataText + "\n").Split ("\n"[0]);
 
 		int it = 0;
 		string currentLine = lines[it++];
@@ -102,7 +104,7 @@ public class LoadLevel : MonoBehaviour
 		string[] lines;
 		TextAsset data = Resources.Load ("Levels/" + newLevel) as TextAsset;
 		string dataText = data.text;
-		lines = dataText.Split ("\n"[0]);
+		lines = (dataText + "\n").Split ("\n"[0]);
 
 		int it = 0;
 		List<List<int>> tmpGrid;
@@ -110,7 +112,7 @@ public class LoadLevel : MonoBehaviour
 
 		tmpGrid = new List<List<int>>();
 
-		while (it < lines.Length && currentLine.Substring (0, 2) != "//" )
+		while (it < lines.Length && !currentLine.StartsWith ("//") )
 		{
 			if (currentLine == string.Empty || currentLine == " ")
 			{

@@ -101,6 +101,14 @@ public class JobTests : GameTest
 		Assert.Equal (level.transform, Camera.main.transform.parent);
 		Assert.NotNull (Camera.main.transform.Find ("BackgroundCamera(Clone)"));
 		Assert.Equal ("level1-1", GameManager.getPTR ().getCurrentNameLevel ());
+
+		// A blank line between rows is skipped.
+		string file = Path.Combine ("Assets", "Resources", "Levels", "level1-3.txt");
+		string text = File.ReadAllText (Path.Combine ("Assets", "Resources", "Levels", "level1-1.txt"));
+		File.WriteAllText (file, text.Insert (text.IndexOf ('\n'), "\n"));
+		Test ("level1-3");
+		File.Delete (file);
+		Assert.Equal (30, Count (Find ("Level_level1-3"), "Plataforma1"));
 	}
 
 	[Fact]
@@ -172,6 +180,9 @@ public class JobTests : GameTest
 		Run ("frames 30", "key Escape", "press Continuar");
 		Player.position = enemy.transform.position + new Vector3 (-3, 0, 0);
 		Run ("press Disparar");
+		// A second shot beside the first hits the enemy in the same frame, once it is dead.
+		var shot = Engine.Children (Find ("Bullets").transform).Single (b => b.gameObject.activeSelf && b.tag == "PlayerShot");
+		BulletFactory.getPTR ().getPlayerBullet (shot.position).GetComponent<BulletAI> ().setDirection (PlayerState.Orientation.Right);
 		Assert.True (Until (() => enemy.GetComponent<PlayerState> ().state == PlayerState.State.Dead, 30));
 		Run ("frames 1");
 		Assert.Equal ("000100", Label ("Puntos"));
@@ -210,6 +221,8 @@ public class JobTests : GameTest
 	[Fact]
 	public void Job13_VictoryDefeatAndPauseMenusDoWhatTheirButtonsSay ()
 	{
+		// With progress past it, the level after the one won comes next, not the furthest one.
+		PlayerPrefs.SetInt ("level1-2", 50);
 		Play ("World 01", "level_1");
 		Run ("joystick 1 300");
 		Assert.NotNull (Find ("MenuVictoria"));

@@ -71,6 +71,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float PI = (float)Math.PI;
+
 		public static float Sin (float f) { return (float)Math.Sin (f); }
 
 		public static float Abs (float f) { return Math.Abs (f); }
