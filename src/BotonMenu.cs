@@ -100,7 +100,7 @@ public class BotonMenu : MonoBehaviour
             switch (_boton)
             {
                 case Botones.eLogo:
-                    Application.LoadLevel(1);
+                    Application.LoadLevel((int)GameManager.Escenas.eMenuPrincipal);
                     break;
             }
         }
@@ -116,7 +116,7 @@ public class BotonMenu : MonoBehaviour
         {
             case Botones.eWorldXButton:
                 GameManager.getPTR().setWorldSelected(System.Convert.ToInt32(name.Substring(7, 1)));
-                Application.LoadLevel(4);
+                Application.LoadLevel((int)GameManager.Escenas.eSeleccionNivel);
                 break;
 
             case Botones.eLevelX:
@@ -128,17 +128,17 @@ public class BotonMenu : MonoBehaviour
                     // scene 5.
                     DontDestroyOnLoad(level.loadLevel(name, GameManager.getPTR().getWorldSelected().ToString()));
 
-                    Application.LoadLevel(5);
+                    Application.LoadLevel((int)GameManager.Escenas.eJuego);
                 }
                 break;
             case Botones.eOpciones:
                 
-                Application.LoadLevel(2);
+                Application.LoadLevel((int)GameManager.Escenas.eOpciones);
                 break;
 
             case Botones.eJugar:
 
-                Application.LoadLevel(5);
+                Application.LoadLevel((int)GameManager.Escenas.eJuego);
                 break;
 
             case Botones.eIrAEscena:

@@ -32,7 +32,7 @@ public class BotonPopUp : MonoBehaviour
 
                 DontDestroyOnLoad(level.loadLevel(GameManager.getPTR().getNextNameLevel(false)));
 
-                Application.LoadLevel(5);
+                Application.LoadLevel((int)GameManager.Escenas.eJuego);
 
                 break;
             case BotonesMenuPause.eContinue:
@@ -52,7 +52,7 @@ public class BotonPopUp : MonoBehaviour
 
                 DontDestroyOnLoad(levelRetry.loadLevel(GameManager.getPTR().getCurrentNameLevel(false)));
 
-                Application.LoadLevel(5);
+                Application.LoadLevel((int)GameManager.Escenas.eJuego);
 
                 break;
 
@@ -61,7 +61,7 @@ public class BotonPopUp : MonoBehaviour
                 
                 Destroy(GameObject.FindWithTag("level"));
                 
-                Application.LoadLevel(3);
+                Application.LoadLevel((int)GameManager.Escenas.eSeleccionMundo);
 
                 break;
         }
