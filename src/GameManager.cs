@@ -226,7 +226,7 @@ public class GameManager : MonoBehaviour
 		if(!audio.isPlaying){
 			audio.Play ();
 		}
-		Escenas escena= ((Escenas)level);
+		Escenas escena= (Escenas)level;
 		if(escena==Escenas.eSeleccionMundo){
 			// The interstitial is shown on the first world-select visit and then every third one.
 			if(_showPubli%3==0){

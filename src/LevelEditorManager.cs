@@ -83,7 +83,7 @@ public class LevelEditorManager : MonoBehaviour
 			// the HUD. With the default 75 on a 1000 px screen, x = 740 picks Camera.main and x =
 			// 760 picks _hudCamera.
 			_cam = (Input.mousePosition.x * 100) / Screen.width < _widthResolution ? Camera.main : _hudCamera;
-			Ray ray = (_cam.ScreenPointToRay (Input.mousePosition)); 
+			Ray ray = _cam.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
 
 			if (Physics.Raycast (ray.origin, ray.direction, out hit, 50))
@@ -285,7 +285,7 @@ public class LevelEditorManager : MonoBehaviour
 		Hashtable elements = null;
 
 		string[] lines;
-		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
+		TextAsset data = Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
 		lines = (dataText + "\n").Split ("\n"[0]);
 
@@ -543,7 +543,7 @@ public class LevelEditorManager : MonoBehaviour
 		Hashtable dic = new Hashtable();
 
 		string[] lines;
-		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
+		TextAsset data = Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
 		lines = (dataText + "\n").Split ("\n"[0]);
 

@@ -62,7 +62,7 @@ public class LoadLevel : MonoBehaviour
 		_nameTilesByIndex = new Hashtable();
 
 		string[] lines;
-		TextAsset data = (TextAsset)Resources.Load ("Levels/tiles") as TextAsset;
+		TextAsset data = Resources.Load ("Levels/tiles") as TextAsset;
 		string dataText = data.text;
 		// The loops here read one line ahead and never process the last line of the split, so the
 		// text gets a final newline to make that line an empty one.

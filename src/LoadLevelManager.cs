@@ -48,7 +48,7 @@ public class LoadLevelManager : MonoBehaviour
 		//coger el nivel que se ha seleccionado y generarlo
 		if (Input.GetMouseButtonDown (0) && !Input.GetMouseButton (1))
 		{
-			Ray ray = (_cam.ScreenPointToRay (Input.mousePosition)); 
+			Ray ray = _cam.ScreenPointToRay (Input.mousePosition);
 			RaycastHit hit;
 
 			// Any collider hit counts as a choice of level.

@@ -16,9 +16,9 @@ public class ShootController : MonoBehaviour {
 	void Start () {
 		_transform = transform;
 		if(gameObject.tag == "Player") {
-			_input = gameObject.GetComponent<InputManager>() as InputManager;
+			_input = gameObject.GetComponent<InputManager>();
 		} else {
-			_input = gameObject.GetComponent<InputManagerAI>() as InputManagerAI;
+			_input = gameObject.GetComponent<InputManagerAI>();
 		}
 	}
 	

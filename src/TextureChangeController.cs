@@ -37,7 +37,7 @@ public class TextureChangeController : MonoBehaviour {
 				// later state.
 				textureSize = 16;
                 _transform.localScale = Vector3.one;
-                ((AnimationController)gameObject.GetComponent<AnimationController>().gameObject.GetComponent<AnimationController>()).addObserver(gameObject.GetComponent<Health>());
+                animationController.addObserver(gameObject.GetComponent<Health>());
                 gameObject.GetComponent<Collider>().enabled = false;
 				break;
 			case PlayerState.State.Running:
