@@ -17,7 +17,6 @@ public class AnimationController : MonoBehaviour
 	public int totalCells = 4;
 	public int fps = 10;
 	public bool autoFps=true;
-	private Vector2 offset;
 	private float lastIndex = 0;
 
 	[HideInInspector]

@@ -69,8 +69,7 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 	#region funciones privadas de los enemigos
 	Vector3 movimientoContinuo ()
 	{
-		Vector3 movimiento = Vector3.zero;
-		movimiento = getOrientation () == PlayerState.Orientation.Left ? Vector3.left : Vector3.right;
+		Vector3 movimiento = getOrientation () == PlayerState.Orientation.Left ? Vector3.left : Vector3.right;
 		// A wall closer than 0.5 units reverses the step for this frame only; the lasting turn
 		// comes from orientation.
 		if (pared ()) {
@@ -93,10 +92,9 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 	}
 	Vector3 movimientoPerseguidor ()
 	{
-		Vector3 movimiento = Vector3.zero;
 		// Chasers head straight at the player, with a sine bob added on y, and ignore walls and
 		// gravity.
-		movimiento = (_playerTransform.position - transform.position).normalized;
+		Vector3 movimiento = (_playerTransform.position - transform.position).normalized;
 		movimiento.y += Mathf.Sin (_voladorSin);
 		_voladorSin += _anguloSin * Time.deltaTime;
 		if (_voladorSin > 90) {
@@ -139,8 +137,7 @@ public class InputManagerAI : MonoBehaviour, IMovementCommands
 	}
 	bool disparoDisparador ()
 	{
-		bool disparar = true;
-		return disparar;
+		return true;
 	}
 
 	/// <summary>

@@ -139,8 +139,7 @@ public class LevelEditorManager : MonoBehaviour
 							newElem.layer = hit.collider.gameObject.layer;
 							newElem.transform.parent = hit.collider.gameObject.transform.parent;
 
-							GameObject obj = hit.collider.gameObject;
-							Destroy (obj);
+							Destroy (hit.collider.gameObject);
 
 							// The hit object's position is its grid coordinate, so the cast to int
 							// gives the _grid indices.

@@ -136,14 +136,13 @@ public class LoadLevel : MonoBehaviour
 		return _transform.gameObject;
 	}
 
-	private void drawLevel (List<List<int>> level)
+	private void drawLevel (List<List<int>> tmpGrid)
 	{
 		int col = 0;
 		int row = 0;
 		GameObject toCopy = null;
 		GameObject newElem = null;
 
-		List<List<int>> tmpGrid = level;
 		int z = 2;
 
 		// File lines run from top to bottom, so iterating from the last line makes row 0 the
