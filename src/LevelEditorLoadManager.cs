@@ -28,10 +28,10 @@ public class LevelEditorLoadManager : MonoBehaviour {
 		
 		// This entry sits at the top, and each level is placed 0.5 lower. The object name doubles
 		// as the click identifier.
-		TextMesh temp = (TextMesh)Instantiate(_genericNameLevel, new Vector3(13,pos, 1), Quaternion.identity);
-		temp.name = "Generate New Level";
-		temp.text = temp.name;
-		temp.transform.parent = _listLevelAvailables.transform;
+		TextMesh textMesh = (TextMesh)Instantiate(_genericNameLevel, new Vector3(13,pos, 1), Quaternion.identity);
+		textMesh.name = "Generate New Level";
+		textMesh.text = textMesh.name;
+		textMesh.transform.parent = _listLevelAvailables.transform;
 		
 		foreach(string fileName in filesName) {
 			
@@ -42,13 +42,13 @@ public class LevelEditorLoadManager : MonoBehaviour {
 			
 			pos = pos - 0.5f;
 			
-			temp = (TextMesh)Instantiate(_genericNameLevel, new Vector3(13, pos, 1), Quaternion.identity);
+			textMesh = (TextMesh)Instantiate(_genericNameLevel, new Vector3(13, pos, 1), Quaternion.identity);
 			startIdx = fileName.LastIndexOf("/") + 1;
 			// Strips the directory and ".txt", e.g. "./Assets/Resources/Levels/a.txt" gives "a".
-			temp.name = fileName.Substring(startIdx, fileName.Length - 4 - startIdx);
-			temp.text = temp.name;
+			textMesh.name = fileName.Substring(startIdx, fileName.Length - 4 - startIdx);
+			textMesh.text = textMesh.name;
 			
-			temp.transform.parent = _listLevelAvailables.transform;
+			textMesh.transform.parent = _listLevelAvailables.transform;
 		}
 		
 		

@@ -508,7 +508,7 @@ public class LevelEditorManager : MonoBehaviour
 		GameObject toCopy = null;
 		GameObject newElem = null;
 		// table[...] is null for an index missing from tiles.txt, and ToString on it would throw.
-		Hashtable table = loadLevelAux ();
+		Hashtable table = loadNameTilesByIndex ();
 
 		int z = 1;
 
@@ -537,7 +537,7 @@ public class LevelEditorManager : MonoBehaviour
 	/// <summary>
 	/// Flat index -&gt; tile name map from Levels/tiles, ignoring categories.
 	/// </summary>
-	private Hashtable loadLevelAux ()
+	private Hashtable loadNameTilesByIndex ()
 	{
 		Hashtable dic = new Hashtable();
 

@@ -22,20 +22,20 @@ public class LoadLevelManager : MonoBehaviour
 
 		// The path is relative to the working directory, so listing only works where the Assets
 		// folder is reachable, as in the editor.
-		string[] info = Directory.GetFiles ("./Assets/Resources/Levels/", "*.txt");
+		string[] filesName = Directory.GetFiles ("./Assets/Resources/Levels/", "*.txt");
 		_listLevelAvailables = new GameObject ("listLevelAvailables");
 
-		foreach (var text in info)
+		foreach (var fileName in filesName)
 		{
-			if (text == "./Assets/Resources/Levels/tiles.txt")
+			if (fileName == "./Assets/Resources/Levels/tiles.txt")
 			{
 				continue;
 			}
 			TextMesh textMesh = (TextMesh)Instantiate (_genericNameLevel, new Vector3 (0, posY, 0), Quaternion.identity);
-			int lastSlashIndex = text.LastIndexOf ("/") + 1;
+			int lastSlashIndex = fileName.LastIndexOf ("/") + 1;
 			// Strips the folder and the ".txt" extension; the collider name then becomes the level
 			// name to load.
-			textMesh.name = text.Substring (lastSlashIndex, text.Length - 4 - lastSlashIndex);
+			textMesh.name = fileName.Substring (lastSlashIndex, fileName.Length - 4 - lastSlashIndex);
 
 			textMesh.text = textMesh.name;
 			posY += 0.5f;
